@@ -29,7 +29,7 @@ public static class Host
 	{
 		var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length < 2) return;
-		string scene = Application.loadedLevelName;
+		int loads = Engine.loads;
 		switch (w[0])
 		{
 			case "click":
@@ -57,7 +57,7 @@ public static class Host
 				break;
 		}
 		// A new scene is shown after its first frame, when its Start methods have run.
-		if (Application.loadedLevelName != scene) Engine.Step();
+		if (Engine.loads != loads) Engine.Step();
 	}
 
 	public static string Screen()

@@ -206,7 +206,7 @@ public static class Scenes
 		Box(heli, 4, 2, 2);
 		heli.AddComponent<Player>();
 		heli.AddComponent<PlayerMove>();
-		heli.AddComponent<ShieldScript>().shield = Obj("Shield", heli, false);
+		heli.AddComponent<ShieldScript>().shield = Obj("HeliShield", heli, false);
 		var magnet = Obj("GravityTool", heli);
 		magnet.transform.localScale = new Vector3(1, 1, 0);
 		magnet.AddComponent<GravityTool>();
@@ -227,7 +227,7 @@ public static class Scenes
 		music.countdownEffect = new AudioClip { name = "countdown", length = 0.5f };
 		At(Obj("Water"), 0, -20);
 		var baseStart = Obj("BaseStart", null, true, "basestart");
-		Box(baseStart, 6, 1, 2);
+		Box(baseStart, 4, 1, 2);
 
 		var canvas = Obj("Canvas");
 		var game = Obj("GamePlayController").AddComponent<GamePlayController>();
@@ -274,14 +274,67 @@ public static class Scenes
 		if (level == 2) Level2();
 	}
 
+	static Transform Explosion() { return Prefab("Explosion").transform; }
+
+	static void Mine(float x, float y)
+	{
+		var mine = At(Obj("Mine", null, true, "Mine"), x, y);
+		Box(mine, 2, 2, 2, true);
+		Wire(mine.AddComponent<Mine>(), "Explosion", Explosion(), "fireEffect", Prefab("Fire"));
+	}
+
+	/// <summary>The magnet's level: cargo below the start, two mines above it.</summary>
 	static void Level0()
 	{
 		var cargo = At(Obj("Cargo", null, true, "Join"), 4, -3);
 		cargo.AddComponent<HingeJoint>();
 		cargo.AddComponent<JoinObject>();
+		Mine(4, 12);
+		Mine(4, 18);
 	}
 
-	static void Level1() { }
+	/// <summary>A crate above the start and a rocket launcher in line further up; an obstacle below; a moving platform.</summary>
+	static void Level1()
+	{
+		var crate = At(Obj("Crate"), 4, 10);
+		Box(crate, 2, 2, 2, true);
+		crate.AddComponent<OnTriggerDestroy>().BrokenBlade = Prefab("CrateBroken");
+		var rocket = Obj("Rocket", null, true, "Rocket");
+		rocket.AddComponent<Rigidbody>();
+		Box(rocket, 1, 1, 1, true);
+		Wire(rocket.AddComponent<Rocket>(), "Explosion", Explosion(), "fireEffect", Prefab("Fire"));
+		var launcher = At(Obj("RocketLauncher"), 30, 20);
+		launcher.transform.rotation = Quaternion.Euler(0, -90, 0);
+		launcher.AddComponent<RocketCheckForPlayer>().RocketPrefab = Engine.Prefab(rocket).transform;
+		Box(At(Obj("Obstacle", null, true, "Engel"), 4, -4), 6, 1, 2);
+		At(Obj("Platform"), -20, 0).AddComponent<MovingObject>().TargetPosition = At(Obj("PlatformTarget"), -20, 5).transform;
+	}
 
-	static void Level2() { }
+	/// <summary>A moving mine beside the start; a machine gun firing along a line above it, through a windmill and a jet's wall detector.</summary>
+	static void Level2()
+	{
+		var mine = At(Obj("MovingMine", null, true, "Mine"), 30, 4);
+		Box(mine, 2, 2, 2, true);
+		Wire(mine.AddComponent<MovingMine>(), "Explosion", Explosion(), "fireEffect", Prefab("Fire"));
+		var bullet = Obj("Bullet", null, true, "Bullet");
+		bullet.AddComponent<Rigidbody>();
+		Box(bullet, 0.3f, 0.3f, 0.3f, true);
+		var gun = At(Obj("MachineGun"), 30, 12);
+		gun.transform.rotation = Quaternion.Euler(0, 0, 90);
+		gun.AddComponent<AudioSource>();
+		Box(gun, 1, 1, 1);
+		gun.AddComponent<MachineGun1>().BulletPrefab = Engine.Prefab(bullet);
+		var windmill = At(Obj("Windmill"), -10, 12);
+		Box(windmill, 2, 2, 2, true);
+		var blades = Obj("WindmillRotor", windmill);
+		blades.AddComponent<Rotate>().speed = 100;
+		Wire(windmill.AddComponent<OnTriggerDestroyObject>(), "rotorGO", blades, "BrokenBlade", Prefab("BrokenWindmillRotor"));
+		var jet = At(Obj("Jet", null, true, "Jet"), -30, 12);
+		jet.AddComponent<Rigidbody>();
+		var detect = Obj("JetWallDetect", jet, true, "WallDetect");
+		Box(detect, 6, 6, 6, true);
+		detect.AddComponent<JetWallDetect>();
+		Obj("Flare", jet).AddComponent<RemoveFather>();
+		Box(At(Obj("Wall"), -30, 14.5f), 4, 1, 2);
+	}
 }

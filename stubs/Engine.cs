@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		public static readonly List<string> log = new List<string>(), shown = new List<string>(), gui = new List<string>();
 		public static bool quit;
+		public static int loads;
 		internal static List<GameObject> all = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Object> doomed = new List<Object>();
@@ -107,6 +108,7 @@ namespace UnityEngine
 			Physics.touching.Clear();
 			Physics.ignored.Clear();
 			Application.loadedLevelName = name;
+			loads++;
 			building = true;
 			scenes[name]();
 			building = false;
