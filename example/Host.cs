@@ -76,6 +76,9 @@ public static class Host
 
 	static void Main()
 	{
+		// The links server stand-in listens where http_proxy points WWW, when that is this machine.
+		var proxy = Environment.GetEnvironmentVariable("http_proxy");
+		if (proxy != null && new Uri(proxy).IsLoopback) LinksServer.Start(System.IO.Path.Combine(AppContext.BaseDirectory, "site"), new Uri(proxy).Port);
 		Start();
 		Console.Write(Screen());
 		string line;

@@ -29,5 +29,5 @@ public abstract class Play : IDisposable
 	protected static bool Shows(string name) { return Named(name) != null && Named(name).activeInHierarchy; }
 	protected static GameController Game { get { return GameController.instance; } }
 
-	public void Dispose() { Directory.Delete(data, true); }
+	public virtual void Dispose() { Directory.Delete(data, true); }
 }
