@@ -314,7 +314,7 @@ public static class Scenes
 		At(Obj("Platform"), -20, 0).AddComponent<MovingObject>().TargetPosition = At(Obj("PlatformTarget"), -20, 5).transform;
 	}
 
-	/// <summary>A moving mine beside the start; a machine gun firing along a line above it, through a windmill and a jet's wall detector.</summary>
+	/// <summary>A moving mine beside the start; a machine gun firing along a line above it, through a windmill, a jet's wall detector and a mine in it.</summary>
 	static void Level2()
 	{
 		var mine = At(Obj("MovingMine", null, true, "Mine"), 30, 4);
@@ -340,5 +340,6 @@ public static class Scenes
 		detect.AddComponent<JetWallDetect>();
 		Obj("Flare", jet).AddComponent<RemoveFather>();
 		Box(At(Obj("Wall"), -30, 14.5f), 4, 1, 2);
+		Mine(-28, 12);
 	}
 }

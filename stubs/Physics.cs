@@ -40,7 +40,7 @@ namespace UnityEngine
 		Vector3 Half { get { var s = transform.lossyScale; return new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)) / 2; } }
 	}
 
-	public class HingeJoint : Component { public Rigidbody connectedBody; }
+	public class HingeJoint : Component { }
 
 	public struct RaycastHit
 	{

@@ -98,7 +98,7 @@ namespace UnityEngine
 		internal bool awoken, started;
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public void SendMessage(string method, object value = null) { gameObject.SendMessage(method, value); }
@@ -193,7 +193,6 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.N + b.N); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.N - b.N); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.N * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.N / d); }
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).N.LengthSquared() < 9.99999944E-11f; }
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }

@@ -39,6 +39,15 @@ public class HazardTests : Play
 	}
 
 	[Fact]
+	public void MineStaysInAWallDetectorAndBulletsExplodeIt()
+	{
+		StartLevel(2);
+		Assert.True(Named("Mine"));
+		Do("key up 30", "wait 1.5");
+		Assert.True(Named("Mine") == null && Named("Explosion(Clone)"));
+	}
+
+	[Fact]
 	public void MovingMineTurnsToTheHelicopterClosesInAndKills()
 	{
 		StartLevel(2);
