@@ -1,5 +1,5 @@
 // Stand-in for Unity's physics (UnityEngine): plain, with no collision response and no gravity. A Rigidbody
-// moves by the forces and torques added to it; colliders are boxes around their transform; overlapping pairs
+// of mass 1 moves by the forces and torques added to it; colliders are boxes around their transform; overlapping pairs
 // get OnTriggerEnter once and then OnTriggerStay, as Unity's trigger rule allows; Raycast finds the nearest box.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,6 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public float mass = 1;
 		public Vector3 velocity, angularVelocity;
 		public RigidbodyConstraints constraints;
 		Vector3 force, torque;
@@ -19,8 +18,8 @@ namespace UnityEngine
 		public void AddTorque(Vector3 t) { torque += t; }
 		internal void Move(float dt)
 		{
-			velocity += force / mass * dt;
-			angularVelocity += torque / mass * dt;
+			velocity += force * dt;
+			angularVelocity += torque * dt;
 			force = torque = Vector3.zero;
 			transform.position += velocity * dt;
 			if (angularVelocity.magnitude > 0) transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt, angularVelocity) * transform.rotation;
