@@ -173,7 +173,7 @@ public class GamePlayController : MonoBehaviour {
 		// Update is called once per frame
 		void Update () {
 			//CHEAT TO LEVEL COMPLETE FAST
-			if(Input.GetKey(KeyCode.F))
+			if(Input.GetKey(KeyCode.F) && !playerDead && !gameLevelFinished)
 			{
 					LevelFinished();
 			}

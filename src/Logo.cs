@@ -84,8 +84,8 @@ public class Logo : MonoBehaviour {
 	}
 	void FinishShow()
 	{
-		// After the finish flag, the logo keeps moving only until Timer reaches 207.
-		if(Timer < 207)
+		// After the finish flag, the logo keeps moving only until Timer reaches 207 either way.
+		if(Timer < 207 && Timer > -207)
 		{
 				Timer += timerscale * Time.deltaTime;
 				Vector3 pos = transform.position;

@@ -75,6 +75,14 @@ public class MenuNavigate : MonoBehaviour
     }
 
     /// <summary>
+    /// The language manager outlives the menu, so the handler leaves with it.
+    /// </summary>
+    void OnDestroy()
+    {
+        LanguageManager.Instance.OnChangeLanguage -= MyLocalizationFnc;
+    }
+
+    /// <summary>
     /// Runs on every language change; each label takes its text from the active language.
     /// </summary>
     void MyLocalizationFnc(LanguageManager thisLangManager)

@@ -63,7 +63,7 @@ public class PlayerMove : MonoBehaviour {
 		
 		// Engine pitch rises toward 1.4 while climbing or descending and falls toward 0.7
 		// otherwise, at 1 per second.
-		if( moveY  == 1 || moveY  == -1) {
+		if( moveY  == 1 || moveY  == -1 || Input.GetKey("up") || Input.GetKey("down")) {
 			if (audio.pitch < 1.4)
 				audio.pitch += 1 * Time.deltaTime;
 			

@@ -99,7 +99,7 @@ namespace UnityEngine
 		{
 			foreach (var o in doomed.ToList())
 				if (o is GameObject g) Kill(g);
-				else { var c = (Component)o; c.destroyed = true; c.gameObject.components.Remove(c); }
+				else { var c = (Component)o; End(c); c.gameObject.components.Remove(c); }
 			doomed.Clear();
 			if (nextScene == null) return;
 			string name = nextScene;
@@ -120,9 +120,16 @@ namespace UnityEngine
 			if (g.destroyed) return;
 			foreach (var c in g.transform.children.ToList()) Kill(c.gameObject);
 			g.destroyed = true;
-			foreach (var c in g.components) c.destroyed = true;
+			foreach (var c in g.components) End(c);
 			all.Remove(g);
 			g.transform.parent?.children.Remove(g.transform);
+		}
+
+		/// <summary>OnDestroy, for a component that has had Awake, then it is gone.</summary>
+		static void End(Component c)
+		{
+			if (c.awoken) Call(c, "OnDestroy");
+			c.destroyed = true;
 		}
 
 		internal static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)

@@ -11,6 +11,7 @@ using N = System.Numerics;
 namespace UnityEngine
 {
 	public class SerializeField : Attribute { }
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
 	public class Object
 	{

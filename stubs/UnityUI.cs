@@ -27,7 +27,15 @@ namespace UnityEngine.EventSystems
 namespace UnityEngine.UI
 {
 	public class Graphic : Behaviour { public Color color = Color.white; }
-	public class Text : Graphic { public string text = ""; }
+	public class Text : Graphic
+	{
+		string value = "";
+		public string text
+		{
+			get { return value; }
+			set { if (destroyed) throw new MissingReferenceException("The object of type 'Text' has been destroyed but you are still trying to access it."); this.value = value; }
+		}
+	}
 	public class Image : Graphic { public Sprite sprite; }
 	public class RawImage : Graphic { public Texture texture; }
 	public class Slider : Behaviour { public float value; }

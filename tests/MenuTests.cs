@@ -22,6 +22,7 @@ public class MenuTests : Play
 	{
 		Do("click Play");
 		Assert.Equal("Levels", Application.loadedLevelName);
+		Assert.DoesNotContain(Engine.shown, s => s.StartsWith("error"));
 		Host.Start();
 		Do("click Exit");
 		Assert.True(Engine.quit);
