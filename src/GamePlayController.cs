@@ -535,12 +535,12 @@ public class GamePlayController : MonoBehaviour {
 		
 		string GetTimeString(int timeRemaining)
 		{
-			// Despite the names, this is minutes and seconds: 125 gives "2:05".
-			string seconds = (timeRemaining/60).ToString();
-			string fraction = (timeRemaining % 60).ToString();
-			if (fraction.Length == 1)
-				fraction = "0"+fraction;
-			return seconds + ":" + fraction;
+			// 125 gives "2:05".
+			string minutes = (timeRemaining/60).ToString();
+			string seconds = (timeRemaining % 60).ToString();
+			if (seconds.Length == 1)
+				seconds = "0"+seconds;
+			return minutes + ":" + seconds;
 		}
 		//JET ATTACK WARNING
 		public void JetComingWarning()
