@@ -18,21 +18,21 @@ public class GravityTool : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-		Vector3 xscale = transform.localScale;
+		Vector3 scale = transform.localScale;
 		// Grows or shrinks the tool along z at 30 units per second, clamped to between 0 and 4.
 		if (on) {
 			if (transform.localScale.z < 4)
-				xscale.z += 30 * Time.deltaTime;
+				scale.z += 30 * Time.deltaTime;
 				else
-				xscale.z = 4;
+				scale.z = 4;
 		}
 		else
 		{
 				if (transform.localScale.z > 0)
-				xscale.z -= 30 * Time.deltaTime;
+				scale.z -= 30 * Time.deltaTime;
 				else
-				xscale.z = 0;
+				scale.z = 0;
 		}
-		transform.localScale = xscale;
+		transform.localScale = scale;
 	}
 }
