@@ -15,6 +15,6 @@ public class JetWallDetect : MonoBehaviour {
 	{
 		// While anything stays in the trigger, the parent jet turns away at 100 degrees per
 		// second.
-		transform.parent.gameObject.transform.Rotate(Vector3.left * 100 * Time.deltaTime);
+		transform.parent.Rotate(Vector3.left * 100 * Time.deltaTime);
 	}
 }

@@ -35,7 +35,7 @@ public class MovingObject : MonoBehaviour {
 		if(moveToTarget)
 		{
 			// move towards the target
-			this.transform.position = Vector3.MoveTowards(new Vector3(this.transform.position.x,this.transform.position.y, this.transform.position.z) ,TargetPosition.position  , speed * Time.deltaTime);
+			this.transform.position = Vector3.MoveTowards(this.transform.position ,TargetPosition.position  , speed * Time.deltaTime);
 		}
 		else
 		{

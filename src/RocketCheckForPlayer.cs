@@ -27,7 +27,7 @@ public class RocketCheckForPlayer : MonoBehaviour {
 			{
 				// Launches one rocket and removes this launcher, so it fires only once.
 				onetime = false;
-				GameObject clone = Instantiate (RocketPrefab, transform.position, transform.rotation) as GameObject;
+				Instantiate (RocketPrefab, transform.position, transform.rotation);
 				Destroy(gameObject);
 			}
 
