@@ -337,9 +337,9 @@ public class GamePlayController : MonoBehaviour {
 			shopButton.GetComponent<GEAnim>().MoveIn(eGUIMove.SelfAndChildren);
 			StartCoroutine(WaitAndShowAds(0.5f));
 		}
-		IEnumerator WaitAndShowAds(float waitvalue)
+		IEnumerator WaitAndShowAds(float seconds)
 		{
-			yield return StartCoroutine(MyCoroutine.WaitForRealSeconds(waitvalue));
+			yield return StartCoroutine(MyCoroutine.WaitForRealSeconds(seconds));
 			GameController.instance.ShowAds();
 		}
 		IEnumerator LevelCompleted()
@@ -506,9 +506,9 @@ public class GamePlayController : MonoBehaviour {
 			dpadPanel.SetActive(true);
 		}
 	
-		public void ReducePlayerLife(int valueelement)
+		public void ReducePlayerLife(int damage)
 		{
-			playerlives -= valueelement;
+			playerlives -= damage;
 			// The PlayerDead check keeps several hits in one frame from running the death sequence
 			// twice.
 			if(playerlives <= 0 && !PlayerDead)

@@ -35,9 +35,9 @@ public class MusicManager : MonoBehaviour {
     }
 
 
-    public void PlayCountDownEffect(float pitchelement)
+    public void PlayCountDownEffect(float pitch)
     {
-        effectSoundSource.pitch = pitchelement;
+        effectSoundSource.pitch = pitch;
         effectSoundSource.PlayOneShot(countdownEffect, 1);
     }
 
@@ -45,10 +45,10 @@ public class MusicManager : MonoBehaviour {
     /// <summary>
     /// Subtracts from both pitch and volume, so repeated calls keep lowering them.
     /// </summary>
-    public void SetBgMusicPitch(float pitchelement)
+    public void SetBgMusicPitch(float drop)
     {
-        bgmusicSource.pitch -= pitchelement;
-        bgmusicSource.volume -= pitchelement;
+        bgmusicSource.pitch -= drop;
+        bgmusicSource.volume -= drop;
     }
 
     /// <summary>
